@@ -1,24 +1,5 @@
 using UnityEngine;
 
-[System.Serializable]
-public class HealthLevel
-{
-	public int health;
-}
-
-[System.Serializable]
-public class SwordDame
-{
-	public int dame;
-}
-
-[System.Serializable]
-public class WitchRescure
-{
-	public int rescure;
-}
-
-
 public class PlayerController : MonoBehaviour {
 
 	public static PlayerController instance; 
