@@ -1,0 +1,40 @@
+// Each test starts the example afresh, with no save file, and plays it by the example's own commands.
+// The engine's state is static, so the tests run one at a time.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play : IDisposable
+{
+    readonly TextWriter console = Console.Out;
+    readonly StringWriter output = new StringWriter();
+
+    protected Play()
+    {
+        Host.Reset();
+        UnityEngine.Random.InitState(7);
+        Console.SetOut(output);
+    }
+
+    /// <summary>Opens a scene; the battle plays Menu.level (0 is "Level 1").</summary>
+    protected static void Start(int scene, int level = 0)
+    {
+        Menu.level = level;
+        Program.Start(scene, null);
+    }
+
+    protected static void Run(params string[] lines)
+    {
+        foreach (var line in lines) Program.Run(line);
+    }
+
+    protected static GameObject Find(string name) => Program.Find(name);
+    protected static T Get<T>(string name) => Find(name).GetComponent<T>();
+    protected static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+    protected string Said => output.ToString();
+
+    public void Dispose() => Console.SetOut(console);
+}
