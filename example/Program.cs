@@ -17,11 +17,11 @@ public static class Program
         while ((line = Console.ReadLine()) != null) Run(line);
     }
 
-    /// <summary>Sets the screen and the save file, registers the scenes and opens one.</summary>
+    /// <summary>Sets the screen and the save file (with none, the save stays in memory), registers the scenes and opens one.</summary>
     public static void Start(int scene, string saveFile)
     {
         Screen.SetResolution(1280, 720, false);
-        Host.SaveFile(saveFile);
+        if (saveFile != null) Host.SaveFile(saveFile);
         Host.AddScene("Menu", MenuScene.Build);
         Host.AddScene("Battle", BattleScene.Build);
         Host.LoadScene(scene);
@@ -82,7 +82,7 @@ public static class Program
     {
         if (g == null) { Console.WriteLine("no such object"); return; }
         Console.WriteLine($"{g.name}: active {g.activeInHierarchy}, position {g.transform.position}");
-        foreach (var c in g.GetComponents<Component>())
+        foreach (var c in g.GetComponents<Component>().Where(c => c is not Transform))
         {
             var values = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Select(f => (f.Name, v: f.GetValue(c)))
                 .Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)

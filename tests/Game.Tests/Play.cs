@@ -36,5 +36,20 @@ public abstract class Play : IDisposable
     protected static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
     protected string Said => output.ToString();
 
+    /// <summary>Deals a card the unit of that kind ("archer", "sword" or "witch") and level, where a test needs a given card.</summary>
+    protected static void Deal(string card, string kind, int level = 0)
+    {
+        var unit = Get<UnitManager>(card);
+        unit.unitLevel = level;
+        Get<UnityEngine.UI.Image>(card).sprite = (kind == "archer" ? unit.archerSprite : kind == "sword" ? unit.swordSprite : unit.witchSprite)[level];
+    }
+
+    /// <summary>Runs the game in steps of a tenth of a second until the condition holds, for at most the given seconds.</summary>
+    protected static void WaitUntil(System.Func<bool> condition, float seconds = 120)
+    {
+        for (int i = 0; i < seconds * 10 && !condition(); i++) Run("wait 0.1");
+        Assert.True(condition());
+    }
+
     public void Dispose() => Console.SetOut(console);
 }
