@@ -12,7 +12,7 @@ public class IAPManager : MonoBehaviour,IStoreListener
 
 	//Manager
 	public List<ProductPurchase> ProductListConsume;
-	private List<string> ProductName;
+	private static List<string> ProductName;
 
 	private  static Action<bool> bw;
 
