@@ -42,13 +42,12 @@ public class EnemyController : MonoBehaviour
     [HideInInspector]
     public float rootHealth;
     /// <summary>
-    /// Current health; dropping below zero, not merely to zero, starts the death animation in
-    /// Update.
+    /// Current health; dropping to zero or below starts the death animation in Update.
     /// </summary>
     public float curretnHealth;
 
     /// <summary>
-    /// Set once health goes below zero. It stops all movement in Update and the attack animation on
+    /// Set once health goes to zero or below. It stops all movement in Update and the attack animation on
     /// castle contact, and is cleared in OnDisable for reuse.
     /// </summary>
     private bool isDie;
@@ -246,13 +245,13 @@ public class EnemyController : MonoBehaviour
             legR.transform.eulerAngles = Vector3.zero;
         }
         
-        // Strictly below zero: a unit at exactly 0 hides its health bar but keeps moving.
-        if (curretnHealth < 0)
+        // At zero or below the unit dies.
+        if (curretnHealth <= 0)
         {
             isDie = true;
             attack = false;
 
-            // Replayed every frame while health stays below zero; isDie also blocks the movement
+            // Replayed every frame while health stays at zero or below; isDie also blocks the movement
             // branch further down.
             if (index == 1)
             {
@@ -561,7 +560,7 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Scans pooled goblins for ones that are inactive and below full health, then scans shieldmen
+    /// Scans pooled goblins for ones that are active and below full health, then scans shieldmen
     /// only if no goblin was picked; a pick left from an earlier call also skips them. Every match
     /// schedules StartRescure two seconds later, and the last match becomes the target.
     /// </summary>
@@ -569,7 +568,7 @@ public class EnemyController : MonoBehaviour
     {
         for(int i = 0; i < ObjectPooling.instance.pooledGoblin.Count; i++)
         {
-            if(ObjectPooling.instance.pooledGoblin[i].activeInHierarchy == false)
+            if(ObjectPooling.instance.pooledGoblin[i].activeInHierarchy == true)
             {
                 if(ObjectPooling.instance.pooledGoblin[i].GetComponent<EnemyController>().curretnHealth < ObjectPooling.instance.pooledGoblin[i].GetComponent<EnemyController>().rootHealth)
                 {
@@ -583,7 +582,7 @@ public class EnemyController : MonoBehaviour
         {
             for (int i = 0; i < ObjectPooling.instance.pooledSheildman.Count; i++)
             {
-                if (ObjectPooling.instance.pooledSheildman[i].activeInHierarchy == false)
+                if (ObjectPooling.instance.pooledSheildman[i].activeInHierarchy == true)
                 {
                     if (ObjectPooling.instance.pooledSheildman[i].GetComponent<EnemyController>().curretnHealth < ObjectPooling.instance.pooledSheildman[i].GetComponent<EnemyController>().rootHealth)
                     {
