@@ -866,10 +866,11 @@ public class EnemyController : MonoBehaviour
         GameManager.instance.totalKill++;
 
         // Winning pauses the game and adds this level's coinReward. The saved level advances only
-        // when playing the highest unlocked level, so replaying an earlier level unlocks nothing.
+        // when playing the highest unlocked level short of the last, so replaying an earlier level
+        // or winning the last one unlocks nothing.
         if (GameManager.instance.totalKill == GameManager.instance.totalEnemy)
         {
-            if (Menu.level == PlayerPrefs.GetInt("level"))
+            if (Menu.level == PlayerPrefs.GetInt("level") && Menu.level < GameManager.instance.levels.Length - 1)
             {
                 PlayerPrefs.SetInt("level",PlayerPrefs.GetInt("level") + 1);
             }

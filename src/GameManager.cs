@@ -203,6 +203,7 @@ public class GameManager : MonoBehaviour {
 			Time.timeScale = 1;
 			Application.LoadLevel(Application.loadedLevel);
 		}else if(win == true){
+			if(Menu.level == levels.Length - 1){ Time.timeScale = 1; Application.LoadLevel(0); return; }
 			Menu.level ++;
 			Time.timeScale = 1;
 			Application.LoadLevel(Application.loadedLevel);

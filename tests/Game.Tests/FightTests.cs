@@ -196,6 +196,22 @@ public class FightTests : Play
     }
 
     [Fact]
+    public void WinningTheLastLevelUnlocksNothingBeyondItAndNextLevelOpensTheMenu()
+    {
+        PlayerPrefs.SetInt("level", 19);
+        Start(1, level: 19);
+        Run("wait 3.2");
+        GameManager.instance.totalKill = GameManager.instance.totalEnemy - 1;
+        Object.FindObjectsOfType<EnemyController>().First().curretnHealth = 0;
+        Run("wait 1.1");
+        Assert.Equal((1050, 19), (PlayerPrefs.GetInt("coin"), PlayerPrefs.GetInt("level")));
+        Run("click RetryNext", "wait 0.1");
+        Assert.Equal("1050", Text("Coins"));
+        Assert.All(Enumerable.Range(0, 20), i => Assert.True(Find("Tower" + i).activeSelf));
+        Assert.DoesNotContain("Exception", Said);
+    }
+
+    [Fact]
     public void WhenTheCastleFallsTheLevelIsLostAndRetryReplaysIt()
     {
         Start(1);

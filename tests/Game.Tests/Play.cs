@@ -9,7 +9,7 @@ using Xunit;
 
 public abstract class Play : IDisposable
 {
-    readonly TextWriter console = Console.Out;
+    readonly TextWriter console = Console.Out, errors = Console.Error;
     readonly StringWriter output = new StringWriter();
 
     protected Play()
@@ -17,6 +17,7 @@ public abstract class Play : IDisposable
         Host.Reset();
         UnityEngine.Random.InitState(7);
         Console.SetOut(output);
+        Console.SetError(output);
     }
 
     /// <summary>Opens a scene; the battle plays Menu.level (0 is "Level 1").</summary>
@@ -34,6 +35,7 @@ public abstract class Play : IDisposable
     protected static GameObject Find(string name) => Program.Find(name);
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
+    /// <summary>What the game printed, with the exceptions that the engine logs.</summary>
     protected string Said => output.ToString();
 
     /// <summary>Deals a card the unit of that kind ("archer", "sword" or "witch") and level, where a test needs a given card.</summary>
@@ -51,5 +53,9 @@ public abstract class Play : IDisposable
         Assert.True(condition());
     }
 
-    public void Dispose() => Console.SetOut(console);
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        Console.SetError(errors);
+    }
 }
