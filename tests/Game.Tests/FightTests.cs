@@ -33,6 +33,21 @@ public class FightTests : Play
     }
 
     [Fact]
+    public void PressingOnTheCastleAndReleasingElsewhereLeavesItAndTheFightAsTheyWere()
+    {
+        Start(1);
+        Run("wait 0.5");
+        int layer = Find("Castle").layer;
+        Run("press 100 360", "release 900 360", "wait 0.1");
+        Assert.Equal(layer, Find("Castle").layer);
+        Deploy("witch", 0, 1100, 360);
+        var witch = Units(2).Single();
+        WaitUntil(() => witch.beingAttack, 30);
+        WaitUntil(() => Castle.instance.health < 1, 60);
+        Assert.DoesNotContain("Exception", Said);
+    }
+
+    [Fact]
     public void ReleasingOnAUnitOfTheSameKindAndLevelMergesThem()
     {
         Start(1);
