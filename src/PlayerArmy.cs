@@ -10,7 +10,7 @@ public class PlayerArmy : MonoBehaviour {
 	public ParticleSystem effect;
 	void Update () {
 		if(Input.GetMouseButtonDown(0)){
-			hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, LayerMask.GetMask("Archer"));
+			hit = Physics2D.Raycast(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero, Mathf.Infinity, LayerMask.GetMask("Archer"));
 			if(hit.collider!=null && hit.collider.gameObject.layer==9){
 				if(hit.collider.gameObject.layer == 9){
 					hit.collider.gameObject.layer = 0;
@@ -65,8 +65,8 @@ public class PlayerArmy : MonoBehaviour {
 											hit.collider.gameObject.transform.localScale = new Vector3(-0.3f,0.3f,0);
 										}
 									}
-									hit.collider.gameObject.GetComponent<PlayerController>().anim.Play("archer"+hit.collider.gameObject.GetComponent<PlayerController>().unitLevel.ToString()+"move");
-									iTween.MoveTo(hit.collider.gameObject,iTween.Hash("position",selectedArrow.transform.position,"time",Vector3.Distance(hit.collider.gameObject.transform.position,selectedArrow.transform.position)/speed,"easeType",iTween.EaseType.linear,"oncompletetarget",gameObject,"oncomplete","MoveComplete"));
+									hit.collider.gameObject.GetComponent<PlayerController>().anim.Play(MoveState(hit.collider.gameObject.GetComponent<PlayerController>()));
+									iTween.MoveTo(hit.collider.gameObject,iTween.Hash("position",selectedArrow.transform.position,"time",Vector3.Distance(hit.collider.gameObject.transform.position,selectedArrow.transform.position)/speed,"easeType",iTween.EaseType.linear,"oncompletetarget",gameObject,"oncomplete","MoveComplete","oncompleteparams",hit.collider.gameObject));
 								}
 							}
 				}else{
@@ -94,8 +94,8 @@ public class PlayerArmy : MonoBehaviour {
 						}
 						if(hit.collider.gameObject.GetComponent<PlayerController>()!=null){
 							hit.collider.gameObject.GetComponent<PlayerController>().beingMoved = true;
-							hit.collider.gameObject.GetComponent<PlayerController>().anim.Play("archer"+hit.collider.gameObject.GetComponent<PlayerController>().unitLevel.ToString()+"move");
-							iTween.MoveTo(hit.collider.gameObject,iTween.Hash("position",selectedArrow.transform.position,"time",Vector3.Distance(hit.collider.gameObject.transform.position,selectedArrow.transform.position)/speed,"easeType",iTween.EaseType.linear,"oncompletetarget",gameObject,"oncomplete","MoveComplete"));
+							hit.collider.gameObject.GetComponent<PlayerController>().anim.Play(MoveState(hit.collider.gameObject.GetComponent<PlayerController>()));
+							iTween.MoveTo(hit.collider.gameObject,iTween.Hash("position",selectedArrow.transform.position,"time",Vector3.Distance(hit.collider.gameObject.transform.position,selectedArrow.transform.position)/speed,"easeType",iTween.EaseType.linear,"oncompletetarget",gameObject,"oncomplete","MoveComplete","oncompleteparams",hit.collider.gameObject));
 						}
 					}
 				}
@@ -132,11 +132,22 @@ public class PlayerArmy : MonoBehaviour {
 		}
 		return null;
 	}
-	void MoveComplete(){
-		if(hit.collider!=null){
-			if(hit.collider.gameObject.GetComponent<PlayerController>()!=null){
-				hit.collider.gameObject.GetComponent<PlayerController>().beingMoved = false;
+	void MoveComplete(GameObject unit){
+		if(unit!=null){
+			if(unit.GetComponent<PlayerController>()!=null){
+				unit.GetComponent<PlayerController>().beingMoved = false;
 			}
 		}
+	}
+	string MoveState(PlayerController unit){
+		switch(unit.index){
+			case 0:
+				return "archer"+unit.unitLevel.ToString()+"move";
+			case 1:
+				return "sword"+unit.unitLevel.ToString()+"move";
+			case 2:
+				return "witch"+unit.unitLevel.ToString()+"move";
+		}
+		return "walk";
 	}
 }

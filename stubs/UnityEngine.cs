@@ -72,9 +72,9 @@ namespace UnityEngine
             return c;
         }
 
-        public void SendMessage(string methodName)
+        public void SendMessage(string methodName, object value = null)
         {
-            foreach (var c in components.ToList()) Host.Send(c, methodName);
+            foreach (var c in components.ToList()) Host.Send(c, methodName, value);
         }
     }
 
@@ -292,6 +292,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = MathF.PI;
+        public const float Infinity = float.PositiveInfinity;
         public static float Asin(float f) => MathF.Asin(f);
     }
 
@@ -395,11 +396,11 @@ namespace UnityEngine
         static IEnumerable<CircleCollider2D> Live(int mask) => Host.colliders.OfType<CircleCollider2D>()
             .Where(c => c && c.enabled && c.gameObject.inScene && c.gameObject.activeInHierarchy && (mask & 1 << c.gameObject.layer) != 0);
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
             float len = MathF.Sqrt(direction.x * direction.x + direction.y * direction.y);
             var best = (t: float.MaxValue, c: (Collider2D)null);
-            foreach (var c in Live(~0))
+            foreach (var c in Live(layerMask))
             {
                 var p = c.transform.position;
                 float t = len == 0 ? 0 : Math.Clamp(((p.x - origin.x) * direction.x + (p.y - origin.y) * direction.y) / len, 0, distance);

@@ -1,5 +1,6 @@
 // Stand-in for the iTween plug-in: MoveTo moves an object to "position" over "time" seconds of scaled time
-// (evenly, whatever the ease type), then sends "oncomplete" to "oncompletetarget". A new MoveTo replaces the running one.
+// (evenly, whatever the ease type), then sends "oncomplete", with "oncompleteparams",
+// to "oncompletetarget". A new MoveTo replaces the running one.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -12,6 +13,7 @@ public class iTween : MonoBehaviour
     float time, elapsed;
     GameObject target;
     string oncomplete;
+    object oncompleteparams;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -29,6 +31,7 @@ public class iTween : MonoBehaviour
         tween.elapsed = 0;
         tween.target = args["oncompletetarget"] as GameObject ?? target;
         tween.oncomplete = args["oncomplete"] as string;
+        tween.oncompleteparams = args["oncompleteparams"];
         tween.enabled = true;
     }
 
@@ -39,7 +42,7 @@ public class iTween : MonoBehaviour
         transform.position = from + (to - from) * k;
         if (k < 1) return;
         enabled = false;
-        if (oncomplete != null && target) target.SendMessage(oncomplete);
+        if (oncomplete != null && target) target.SendMessage(oncomplete, oncompleteparams);
     }
 
     void OnDisable() => enabled = false;

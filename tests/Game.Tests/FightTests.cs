@@ -24,12 +24,16 @@ public class FightTests : Play
         Start(1);
         Run("wait 0.5");
         Deploy("witch", 0, 700, 360);
-        Run("press 700 360", "release 844 432", "wait 1");
+        Run("press 700 360", "release 844 432");
         var witch = Units(2).Single();
+        Assert.Equal("witch0move", witch.anim.state);
+        Run("wait 1");
         Assert.Equal(204 / 72f, witch.transform.position.x, 3);
         Assert.Equal(1, witch.transform.position.y, 3);
         Assert.False(witch.beingMoved);
         Assert.Equal(9, witch.gameObject.layer);
+        Run("press 844 432", "release 700 360", "press 300 600", "release 300 600", "wait 1");
+        Assert.False(witch.beingMoved);
     }
 
     [Fact]
@@ -38,7 +42,9 @@ public class FightTests : Play
         Start(1);
         Run("wait 0.5");
         int layer = Find("Castle").layer;
-        Run("press 100 360", "release 900 360", "wait 0.1");
+        Run("press 100 360");
+        Assert.False(Find("SelectedArrow").activeSelf);
+        Run("release 900 360", "wait 0.1");
         Assert.Equal(layer, Find("Castle").layer);
         Deploy("witch", 0, 1100, 360);
         var witch = Units(2).Single();
@@ -75,6 +81,7 @@ public class FightTests : Play
         Run("press 500 200", "release 700 200", "press 500 360", "release 700 360", "press 500 520", "release 700 520");
         Assert.Equal("Unit: 6/6", Text("UnitText"));
         Assert.Equal(new[] { 0, 0, 1, 2, 2 }, Units(2).Select(u => u.unitLevel).OrderBy(l => l));
+        Assert.Equal(new[] { "witch0move", "witch2move" }, Units(2).Where(u => u.beingMoved).Select(u => u.anim.state).OrderBy(s => s));
     }
 
     [Fact]
