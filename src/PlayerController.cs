@@ -125,7 +125,7 @@ public class PlayerController : MonoBehaviour {
 		{
 			CancelInvoke ("PlayShoot");
 		}
-		else if (index == 1)
+		else if (index == 1 || index == 3 || index == 4 || index == 5)
 		{
 			CancelInvoke ("LocateEnemy");
 			CancelInvoke ("PlayAttack");
@@ -366,6 +366,7 @@ public class PlayerController : MonoBehaviour {
 	void LocatePlayer()
 	{
 		anim.Play ("witch"+unitLevel+"idle");
+		rescureTarget = null;
 		foreach (GameObject a in ObjectPooling.instance.pooledAcher) {
 			if (a.activeInHierarchy && a.GetComponent<PlayerController> ().currentHealth < a.GetComponent<PlayerController> ().rootHealth) {
 				rescureTarget = a;
@@ -406,7 +407,7 @@ public class PlayerController : MonoBehaviour {
 				GameManager.instance.witchEff.gameObject.transform.SetParent (transform);
 				GameManager.instance.witchEff.gameObject.transform.position = transform.position;
 				GameManager.instance.witchEff.gameObject.SetActive (true);
-				rescureTarget.GetComponent<PlayerController> ().currentHealth = rescureTarget.GetComponent<PlayerController> ().currentHealth + rescureTarget.GetComponent<PlayerController> ().currentHealth * GameManager.instance.wizadRescurePercent [witchRescureLevel];
+				rescureTarget.GetComponent<PlayerController> ().currentHealth = Mathf.Min (rescureTarget.GetComponent<PlayerController> ().currentHealth + rescureTarget.GetComponent<PlayerController> ().currentHealth * GameManager.instance.wizadRescurePercent [witchRescureLevel], rescureTarget.GetComponent<PlayerController> ().rootHealth);
 			} else {
 				anim.Play ("witch" + unitLevel + "idle");
 			}
@@ -602,7 +603,7 @@ public class PlayerController : MonoBehaviour {
 					}
 				} else if (transform.position.x > rescureTarget.transform.position.x) {
 					transform.localScale = new Vector3 (-0.3f, 0.3f, 0);
-					anim.Play ("sword" + unitLevel + "move");
+					anim.Play ("witch" + unitLevel + "move");
 					if (transform.position.y < rescureTarget.transform.position.y) {
 						iTween.MoveTo (gameObject, iTween.Hash ("position", new Vector3 (transform.position.x-Random.Range(0f,2f),transform.position.y+Random.Range(0f,2f),0), "time", 2f, "easeType", iTween.EaseType.spring,
 						                                        "oncompletetarget", gameObject,
@@ -673,7 +674,15 @@ public class PlayerController : MonoBehaviour {
 
 	void RunDone()
 	{
-		anim.Play ("archer"+unitLevel+"idle");
+		if (index == 0) {
+			anim.Play ("archer"+unitLevel+"idle");
+		} else if (index == 1) {
+			anim.Play ("sword"+unitLevel+"idle");
+		} else if (index == 2) {
+			anim.Play ("witch"+unitLevel+"idle");
+		} else {
+			anim.Play ("Idle");
+		}
 	}
 
 	void ShootComplete()

@@ -294,6 +294,7 @@ namespace UnityEngine
         public const float PI = MathF.PI;
         public const float Infinity = float.PositiveInfinity;
         public static float Asin(float f) => MathF.Asin(f);
+        public static float Min(float a, float b) => MathF.Min(a, b);
     }
 
     public static class Debug

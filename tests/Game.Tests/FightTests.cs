@@ -120,6 +120,11 @@ public class FightTests : Play
         Deploy("witch", 0, 700, 420);
         WaitUntil(() => sword.currentHealth != 0.5f, 5);
         Assert.Equal(0.5f * 1.3f, sword.currentHealth, 4);
+        sword.currentHealth = sword.rootHealth;
+        Deploy("sword", 0, 500, 420);
+        var other = Get<PlayerController>("sword1");
+        other.currentHealth = 0.5f;
+        WaitUntil(() => other.currentHealth != 0.5f, 5);
     }
 
     [Fact]
