@@ -65,7 +65,8 @@ public class EnemyController : MonoBehaviour
     /// </summary>
     private bool randomMove;
     /// <summary>
-    /// Set by StartRescure two seconds after a wounded ally is found; it slows the healer's walk.
+    /// Set by StartRescure two seconds after a wounded ally is found; it slows the healer's walk
+    /// until that ally is dropped or the healer is disabled.
     /// </summary>
     private bool rescure;
     [HideInInspector]
@@ -90,8 +91,8 @@ public class EnemyController : MonoBehaviour
     private GameObject castle;
     
     /// <summary>
-    /// Ally the healer turns toward and heals; chosen in FindEnemy and cleared once that ally is
-    /// deactivated.
+    /// Ally the healer turns toward and heals; chosen anew in each FindEnemy and cleared once that
+    /// ally is deactivated.
     /// </summary>
     private GameObject rescureTarget;
     [HideInInspector]
@@ -210,6 +211,7 @@ public class EnemyController : MonoBehaviour
         targetName = string.Empty;
 
         isDie = false;
+        rescure = false;
 
         if (index != 2)
         {
@@ -439,7 +441,7 @@ public class EnemyController : MonoBehaviour
                 if(witchIsAttack == false)
                 {
                     // Walks at 0.009 units per frame until a heal is pending, then slows to
-                    // 0.00035.
+                    // 0.00035 until its ally is dropped.
                     if(rescure == false)
                     {
                         if (index == 1 || index == 3)
@@ -473,6 +475,7 @@ public class EnemyController : MonoBehaviour
                             if (!rescureTarget.activeInHierarchy)
                             {
                                 rescureTarget = null;
+                                rescure = false;
                             }
                         }
 
@@ -560,12 +563,14 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Scans pooled goblins for ones that are active and below full health, then scans shieldmen
-    /// only if no goblin was picked; a pick left from an earlier call also skips them. Every match
-    /// schedules StartRescure two seconds later, and the last match becomes the target.
+    /// Drops the last pick, scans pooled goblins for ones that are active and below full health,
+    /// then scans shieldmen only if no goblin was picked. Every match schedules StartRescure two
+    /// seconds later, and the last match becomes the target.
     /// </summary>
     private void FindEnemy()
     {
+        rescureTarget = null;
+
         for(int i = 0; i < ObjectPooling.instance.pooledGoblin.Count; i++)
         {
             if(ObjectPooling.instance.pooledGoblin[i].activeInHierarchy == true)
@@ -640,8 +645,8 @@ public class EnemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Heals only an ally below full health, by a fraction of its current health, so an ally at 0
-    /// gains nothing. The shared effect starts at the healer's position and then follows the ally
+    /// Heals only an ally below full health, by a fraction of its current health up to its full
+    /// health, so an ally at 0 gains nothing. The shared effect starts at the healer's position and then follows the ally
     /// as its child.
     /// </summary>
     private void Rescure1()
@@ -656,7 +661,7 @@ public class EnemyController : MonoBehaviour
                 GameManager.instance.witchEffEnemy.gameObject.transform.SetParent(rescureTarget.transform);
                 GameManager.instance.witchEffEnemy.gameObject.SetActive(true);
 
-                rescureTarget.GetComponent<EnemyController>().curretnHealth += rescureTarget.GetComponent<EnemyController>().curretnHealth * rescurePercent;
+                rescureTarget.GetComponent<EnemyController>().curretnHealth = Mathf.Min(rescureTarget.GetComponent<EnemyController>().curretnHealth + rescureTarget.GetComponent<EnemyController>().curretnHealth * rescurePercent, rescureTarget.GetComponent<EnemyController>().rootHealth);
             }
         }
     }
@@ -756,10 +761,10 @@ public class EnemyController : MonoBehaviour
             }
         }
 
-        // Castle damage runs in the same call as archer damage. Bar fill is health over the
-        // maximum for the saved castle level, e.g. 30 of 60 gives 0.5. Going below zero shows
-        // defeat, hides the castle and starts every destroy effect.
-        if(castle != null)
+        // Castle damage runs in the same call as archer damage, while the castle stands. Bar fill
+        // is health over the maximum for the saved castle level, e.g. 30 of 60 gives 0.5. Going
+        // below zero shows defeat, hides the castle and starts every destroy effect.
+        if(castle != null && castle.activeInHierarchy)
         {
             Castle.instance.health -= 0.05f;
             UIManager.instance.castleHealthBar.fillAmount = Castle.instance.health / GameManager.instance.castleHp[PlayerPrefs.GetInt("castlelevel")];

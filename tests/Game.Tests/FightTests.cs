@@ -175,6 +175,10 @@ public class FightTests : Play
         goblin.curretnHealth = 0.5f;
         WaitUntil(() => goblin.curretnHealth != 0.5f, 10);
         Assert.Equal(0.75f, goblin.curretnHealth, 4);
+        goblin.curretnHealth = 1;
+        var shieldman = Get<EnemyController>("sheildman0");
+        shieldman.curretnHealth = 0.5f;
+        WaitUntil(() => shieldman.curretnHealth != 0.5f, 10);
     }
 
     [Fact]
