@@ -66,7 +66,7 @@ public class EnemyController : MonoBehaviour
     private bool randomMove;
     /// <summary>
     /// Set by StartRescure two seconds after a wounded ally is found; it slows the healer's walk
-    /// until that ally is dropped or the healer is disabled.
+    /// until a search finds no wounded ally.
     /// </summary>
     private bool rescure;
     [HideInInspector]
@@ -211,7 +211,6 @@ public class EnemyController : MonoBehaviour
         targetName = string.Empty;
 
         isDie = false;
-        rescure = false;
 
         if (index != 2)
         {
@@ -441,7 +440,7 @@ public class EnemyController : MonoBehaviour
                 if(witchIsAttack == false)
                 {
                     // Walks at 0.009 units per frame until a heal is pending, then slows to
-                    // 0.00035 until its ally is dropped.
+                    // 0.00035 until a search finds no wounded ally.
                     if(rescure == false)
                     {
                         if (index == 1 || index == 3)
@@ -475,7 +474,6 @@ public class EnemyController : MonoBehaviour
                             if (!rescureTarget.activeInHierarchy)
                             {
                                 rescureTarget = null;
-                                rescure = false;
                             }
                         }
 
@@ -565,7 +563,7 @@ public class EnemyController : MonoBehaviour
     /// <summary>
     /// Drops the last pick, scans pooled goblins for ones that are active and below full health,
     /// then scans shieldmen only if no goblin was picked. Every match schedules StartRescure two
-    /// seconds later, and the last match becomes the target.
+    /// seconds later, and the last match becomes the target; with none, the healer walks on.
     /// </summary>
     private void FindEnemy()
     {
@@ -600,6 +598,7 @@ public class EnemyController : MonoBehaviour
         
         if(rescureTarget == null)
         {
+            rescure = false;
             return;
         }
     }
