@@ -96,7 +96,6 @@ public static class BattleScene
 
         var castle = Obj("Castle");
         castle.tag = "castle";
-        castle.layer = LayerMask.NameToLayer("Castle");
         castle.AddComponent<Castle>();
         castle.AddComponent<CircleCollider2D>().radius = 4;
 

@@ -645,8 +645,8 @@ public class EnemyController : MonoBehaviour
 
     /// <summary>
     /// Heals only an ally below full health, by a fraction of its current health up to its full
-    /// health, so an ally at 0 gains nothing. The shared effect starts at the healer's position and then follows the ally
-    /// as its child.
+    /// health, so an ally at 0 gains nothing. The shared effect starts at the healer's position and
+    /// then follows the ally as its child.
     /// </summary>
     private void Rescure1()
     {

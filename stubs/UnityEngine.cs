@@ -436,7 +436,7 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        static readonly string[] layers = { "Default", "", "", "", "", "", "", "", "enemy", "Archer", "Castle" };
+        static readonly string[] layers = { "Default", "", "", "", "", "", "", "", "enemy", "Archer" };
         public static int NameToLayer(string layerName) => Array.IndexOf(layers, layerName);
         public static int GetMask(params string[] layerNames) => layerNames.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
     }
