@@ -544,7 +544,7 @@ public class EnemyController : MonoBehaviour
     {
         hitCol = Physics2D.OverlapCircleAll(center, radius, LayerMask.GetMask("Archer"));
 
-        if(hitCol.LongLength != 0)
+        if(hitCol.Length != 0)
         {
             for (int i = 0; i < hitCol.Length; i++)
             {

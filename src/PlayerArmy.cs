@@ -117,7 +117,7 @@ public class PlayerArmy : MonoBehaviour {
 	}
 	GameObject GetUnit(Vector3 center, float radius){
 		hitCol = Physics2D.OverlapCircleAll(center,radius,LayerMask.GetMask("Archer"));
-		if(hitCol.LongLength != 0){
+		if(hitCol.Length != 0){
 			int distID=0;
 			float distance = Vector3.Distance(transform.position,hitCol[0].transform.position);
 			for (int i = 0; i < hitCol.Length; i++)

@@ -693,7 +693,7 @@ public class PlayerController : MonoBehaviour {
 	public GameObject FindEnemy(Vector3 center, float radius)
 	{
 		hitCol = Physics2D.OverlapCircleAll(center, radius, LayerMask.GetMask("enemy"));
-		if (hitCol.LongLength!=0) {
+		if (hitCol.Length!=0) {
 			int index=0;
 			int a=0;
 			float short_distance = Vector3.Distance (transform.position, hitCol [0].transform.position);
@@ -715,7 +715,7 @@ public class PlayerController : MonoBehaviour {
 	public GameObject FindPlayer(Vector3 center, float radius)
 	{
 		hitCol = Physics2D.OverlapCircleAll(center, radius, LayerMask.GetMask("Archer"));
-		if (hitCol.LongLength!=0) {
+		if (hitCol.Length!=0) {
 			int index=0;
 			int a=0;
 			float short_distance = Vector3.Distance (transform.position, hitCol [0].transform.position);
