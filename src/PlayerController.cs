@@ -328,9 +328,9 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 		else if (beingAttack == true) {
-			foreach (GameObject a in ObjectPooling.instance.enemy) {
-				if (a.activeInHierarchy && a.GetComponent<EnemyController>().targetName == gameObject.name) {
-					attackTarget = a;
+			foreach (GameObject enemy in ObjectPooling.instance.enemy) {
+				if (enemy.activeInHierarchy && enemy.GetComponent<EnemyController>().targetName == gameObject.name) {
+					attackTarget = enemy;
 				}	
 			}
 		}
@@ -367,15 +367,15 @@ public class PlayerController : MonoBehaviour {
 	{
 		anim.Play ("witch"+unitLevel+"idle");
 		rescureTarget = null;
-		foreach (GameObject a in ObjectPooling.instance.pooledAcher) {
-			if (a.activeInHierarchy && a.GetComponent<PlayerController> ().currentHealth < a.GetComponent<PlayerController> ().rootHealth) {
-				rescureTarget = a;
+		foreach (GameObject unit in ObjectPooling.instance.pooledAcher) {
+			if (unit.activeInHierarchy && unit.GetComponent<PlayerController> ().currentHealth < unit.GetComponent<PlayerController> ().rootHealth) {
+				rescureTarget = unit;
 			}
 		}
 		if (rescureTarget == null) {
-			foreach (GameObject a in ObjectPooling.instance.pooledSword) {
-				if (a.activeInHierarchy && a.GetComponent<PlayerController> ().currentHealth < a.GetComponent<PlayerController> ().rootHealth) {
-					rescureTarget = a;
+			foreach (GameObject unit in ObjectPooling.instance.pooledSword) {
+				if (unit.activeInHierarchy && unit.GetComponent<PlayerController> ().currentHealth < unit.GetComponent<PlayerController> ().rootHealth) {
+					rescureTarget = unit;
 				}
 			}
 		}
@@ -694,20 +694,20 @@ public class PlayerController : MonoBehaviour {
 	{
 		hitCol = Physics2D.OverlapCircleAll(center, radius, LayerMask.GetMask("enemy"));
 		if (hitCol.Length!=0) {
-			int index=0;
-			int a=0;
+			int i=0;
+			int nearest=0;
 			float short_distance = Vector3.Distance (transform.position, hitCol [0].transform.position);
 
-			while(index<hitCol.Length)
+			while(i<hitCol.Length)
 			{
-				if(Vector3.Distance(transform.position, hitCol[index].transform.position)< short_distance)
+				if(Vector3.Distance(transform.position, hitCol[i].transform.position)< short_distance)
 				{
-					short_distance = Vector3.Distance (transform.position, hitCol [index].transform.position);
-					a= index;
+					short_distance = Vector3.Distance (transform.position, hitCol [i].transform.position);
+					nearest= i;
 				}
-				index++;
+				i++;
 			}
-			return hitCol [a].gameObject;
+			return hitCol [nearest].gameObject;
 		}
 		return null;
 	}
@@ -716,20 +716,20 @@ public class PlayerController : MonoBehaviour {
 	{
 		hitCol = Physics2D.OverlapCircleAll(center, radius, LayerMask.GetMask("Archer"));
 		if (hitCol.Length!=0) {
-			int index=0;
-			int a=0;
+			int i=0;
+			int nearest=0;
 			float short_distance = Vector3.Distance (transform.position, hitCol [0].transform.position);
 
-			while(index<hitCol.Length)
+			while(i<hitCol.Length)
 			{
-				if(Vector3.Distance(transform.position, hitCol[index].transform.position)< short_distance)
+				if(Vector3.Distance(transform.position, hitCol[i].transform.position)< short_distance)
 				{
-					short_distance = Vector3.Distance (transform.position, hitCol [index].transform.position);
-					a= index;
+					short_distance = Vector3.Distance (transform.position, hitCol [i].transform.position);
+					nearest= i;
 				}
-				index++;
+				i++;
 			}
-			return hitCol [a].gameObject;
+			return hitCol [nearest].gameObject;
 		}
 		return null;
 	}
