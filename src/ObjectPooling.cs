@@ -92,7 +92,7 @@ public class ObjectPooling : MonoBehaviour {
 			enemy.Add(obj);
 			obj.transform.SetParent (transform);
 			obj.transform.localPosition = Vector3.zero;
-			obj.name = "enemyWitch".ToString();
+			obj.name = "enemyWitch";
 			obj.SetActive (false);
 		}
 	}

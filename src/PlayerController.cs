@@ -212,8 +212,8 @@ public class PlayerController : MonoBehaviour {
 			healdSpr.sortingOrder = bodySpr.sortingOrder + 20;
 			scarf.sortingOrder = bodySpr.sortingOrder + 4;
 			band.sortingOrder = bodySpr.sortingOrder + 30;
-			bandBack1.sortingOrder = bodySpr.sortingOrder + -1;
-			bandBack2.sortingOrder = bodySpr.sortingOrder +- 2;
+			bandBack1.sortingOrder = bodySpr.sortingOrder - 1;
+			bandBack2.sortingOrder = bodySpr.sortingOrder - 2;
 			legL.sortingOrder = bodySpr.sortingOrder - 1;
 			legR.sortingOrder = bodySpr.sortingOrder - 2;
 			scarf.sortingOrder = healdSpr.sortingOrder + 25 ;
