@@ -476,8 +476,6 @@ public class EnemyController : MonoBehaviour
                                 rescureTarget = null;
                             }
                         }
-
-                        transform.position = transform.position;
                     }
                 }
 
