@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour {
 	//current unit in battle
 	public int unitInBattle;
 
-	//number enmy total
+	//number of own units killed
 	public int totalKilled;
 	//number enemy kill in total
 	public int totalKill;
@@ -70,7 +70,7 @@ public class GameManager : MonoBehaviour {
 	public float[] swordDame;
 	//Archer Dame
 	public float[] archerDame;
-	//Wire restructor percent
+	//Witch heal percent
 	public float [] wizadRescurePercent;
 	
 	//update reward each level
